@@ -28,7 +28,7 @@ public class BlackManService : MonoBehaviour
     [SerializeField]
     private AudioClip hideSound;
 
-    private bool isWatched;
+    public bool isWatched;
 
     [SerializeField]
     private HeadMovement headMovement;

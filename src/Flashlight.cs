@@ -49,6 +49,7 @@ public class Flashlight : MonoBehaviour
             targetPoint = ray.origin + ray.direction * maxDistance;
             watchingBlackMan = false;
         }
+        service.isWatched = watchingBlackMan;
 
         Vector3 direction = targetPoint - flashlight.transform.position;
         flashlight.transform.rotation = Quaternion.LookRotation(direction);

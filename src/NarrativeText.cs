@@ -21,6 +21,7 @@ public class NarrativeText : MonoBehaviour
     {
         showTime = time;
         lines = input;
+        index = 0;
         routine = StartCoroutine(ShowRoutine());
     }
 
