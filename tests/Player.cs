@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -37,15 +36,7 @@ public abstract class Player
     protected static T Get<T>(string name) => Find(name).GetComponent<T>();
     protected static GameStateHandler.GameState State => GameStateHandler.Instance.currentState;
 
-    protected static T Field<T>(object target, string name)
-    {
-        var type = target.GetType();
-        while (type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic) == null)
-        {
-            type = type.BaseType;
-        }
-        return (T)type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).GetValue(target);
-    }
+    protected static T Field<T>(object target, string name) => (T)Scenes.FieldOf(target, name).GetValue(target);
 
     protected static void Near(Vector3 expected, Vector3 actual)
     {
