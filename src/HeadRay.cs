@@ -39,6 +39,10 @@ public class HeadRay : MonoBehaviour
 
             if (hit.collider.TryGetComponent(out MainMenuElement menuElement)) //если попал в одну из кнопок вступления, выполняет на ней OnEnter()
             {
+                if (currentMainMenuElement && currentMainMenuElement != menuElement) //перешёл с соседней кнопки сразу на эту
+                {
+                    currentMainMenuElement.OnExit();
+                }
                 menuElement.OnEnter();
                 currentMainMenuElement = menuElement;
             }
@@ -49,6 +53,10 @@ public class HeadRay : MonoBehaviour
             }
             else if (hit.collider.TryGetComponent(out PickUpObject pickUpObject)) //если попал на подбираемый объект, поднимает его
             {
+                if (currentPickUpObject && currentPickUpObject != pickUpObject) //перешёл с другого объекта сразу на этот, тот опускается
+                {
+                    currentPickUpObject.PickDown();
+                }
                 pickUpObject.PickUp();
                 currentPickUpObject = pickUpObject;
             }

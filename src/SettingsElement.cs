@@ -84,6 +84,10 @@ public class SettingsElement : MainMenuElement
             radioTransform.DOMove(openedTransform.position, radioSpeed);
             radioTransform.DORotate(openedTransform.eulerAngles, radioSpeed);
             yield return new WaitForSeconds(radioTime);
+            if (!isOpened) //закрыли по Escape, пока радио ехало
+            {
+                yield break;
+            }
             group.interactable = true;
             group.blocksRaycasts = true;
             group.DOFade(1, fadeTime);

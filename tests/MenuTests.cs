@@ -16,6 +16,10 @@ public class MenuTests : Player
         Assert.Contains("sound Start: menu_enter", output.ToString());
         Do(PointCenter, "wait 0.3");
         Assert.Equal(0.25f, text.color.a, 3);
+
+        Do(PointStart, "wait 0.3", PointSettings, "wait 0.3"); // сразу на соседнюю кнопку
+        Assert.Equal(0.25f, text.color.a, 3);
+        Assert.Equal(1, Get<TextMeshProUGUI>("SettingsText").color.a, 3);
     }
 
     [Fact]
@@ -57,6 +61,10 @@ public class MenuTests : Player
         Assert.False(group.interactable);
         Assert.Equal(0, group.alpha, 3);
         Assert.True(Get<HeadRay>("Camera").enabled);
+
+        Do("tap Fire1", "wait 0.2", "tap Escape", "wait 1.2"); // Escape, пока радио едет
+        Assert.False(group.interactable);
+        Assert.Equal(0, group.alpha, 3);
     }
 
     [Fact]
@@ -112,6 +120,14 @@ public class MenuTests : Player
         Assert.True(mug.position.y > y + 0.2f);
         Do(PointCenter, "wait 1.1");
         Assert.Equal(y, mug.position.y, 3);
+
+        var cup = new GameObject("Cup"); // вторая кружка рядом, левее
+        cup.transform.position = new Vector3(-0.85f, y, 1.6f);
+        cup.AddComponent<BoxCollider>().size = new Vector3(0.3f, 0.6f, 0.3f);
+        cup.AddComponent<PickUpObject>();
+        Do(PointMug, "wait 1", "mouse 463 160", "wait 1.1");
+        Assert.Equal(y, mug.position.y, 3);
+        Assert.True(cup.transform.position.y > y + 0.2f);
     }
 
     [Fact]
