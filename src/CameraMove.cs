@@ -31,7 +31,7 @@ public class CameraMove : MonoBehaviour
     [SerializeField]
     private TextMeshProUGUI spaceToNext;
 
-    private bool canGoTohole;
+    private bool canGoToHole;
     private bool canGoToMenu;
 
     private void Awake()
@@ -47,7 +47,7 @@ public class CameraMove : MonoBehaviour
 
     private void Update()
     {
-        if (Input.GetKeyDown(KeyCode.Space) && canGoTohole)
+        if (Input.GetKeyDown(KeyCode.Space) && canGoToHole)
         {
             StartCoroutine(HoleRoutine());
             spaceToNext.gameObject.SetActive(false);
@@ -69,12 +69,12 @@ public class CameraMove : MonoBehaviour
         narrativeText.text.text = "Теперь вас спасут.";
         yield return new WaitForSeconds(waitRead);
         spaceToNext.gameObject.SetActive(true);
-        canGoTohole = true;
+        canGoToHole = true;
     }
 
     IEnumerator HoleRoutine()
     {
-        canGoTohole = false;
+        canGoToHole = false;
 
         cameraTransform.DOMove(holeTransform.position, readMoveSpeed);
         cameraTransform.DORotate(holeTransform.eulerAngles, rotSpeed);
