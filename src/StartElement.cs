@@ -21,8 +21,8 @@ public class StartElement : MainMenuElement
         base.OnClick();
         if (FindAnyObjectByType<SettingsElement>().isOpened) return;
 
-        camTransform.DOMove(readTransformPoint.transform.position, speed).SetEase(Ease.InOutSine);
-        camTransform.DORotate(readTransformPoint.transform.eulerAngles, speed).SetEase(Ease.InOutSine);
+        camTransform.DOMove(readTransformPoint.position, speed).SetEase(Ease.InOutSine);
+        camTransform.DORotate(readTransformPoint.eulerAngles, speed).SetEase(Ease.InOutSine);
         hasStarted = true;
 
         foreach(TextMeshProUGUI text in menuText)
@@ -46,8 +46,8 @@ public class StartElement : MainMenuElement
 
     IEnumerator GamePlay()
     {
-        camTransform.DOMove(defaultTransformPoint.transform.position, speed).SetEase(Ease.InOutSine);
-        camTransform.DORotate(defaultTransformPoint.transform.eulerAngles, speed).SetEase(Ease.InOutSine);
+        camTransform.DOMove(defaultTransformPoint.position, speed).SetEase(Ease.InOutSine);
+        camTransform.DORotate(defaultTransformPoint.eulerAngles, speed).SetEase(Ease.InOutSine);
 
         spaceText.gameObject.SetActive(false);
         yield return new WaitForSeconds(1.5f);
